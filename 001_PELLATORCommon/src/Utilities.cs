@@ -48,7 +48,7 @@ namespace PELLATOR.Common
 			string internalName,
 			string groupName,
 			SPFieldType type,
-			bool required
+			bool required = false
 			)
 		{
 			if (String.IsNullOrEmpty(internalName)) internalName = GetInternalName(displayName, groupName);
@@ -102,7 +102,7 @@ namespace PELLATOR.Common
 			string displayName,
 			string internalName,
 			string groupName,
-			bool required
+			bool required = false
 			)
 		{
 			if (String.IsNullOrEmpty(internalName)) internalName = GetInternalName(displayName, groupName);
@@ -127,7 +127,7 @@ namespace PELLATOR.Common
 			string displayName,
 			string internalName,
 			string groupName,
-			bool required
+			bool required = false
 			)
 		{
 			if (String.IsNullOrEmpty(internalName)) internalName = GetInternalName(displayName, groupName);
@@ -152,7 +152,7 @@ namespace PELLATOR.Common
 			string displayName,
 			string internalName,
 			string groupName,
-			bool required
+			bool required = false
 			)
 		{
 			if (String.IsNullOrEmpty(internalName)) internalName = GetInternalName(displayName, groupName);
@@ -550,7 +550,7 @@ namespace PELLATOR.Common
 			return profileSubtypeProps.GetSectionByName(internalName).DisplayOrder;
 		}
 
-		public static CoreProperty EnsureUserProfileProperty(this SPSite site, string internalName, string displayName, int displayOrder, int length, string type, TermSet termSet = null)
+		public static CoreProperty EnsureUserProfileProperty(this SPSite site, string internalName, string displayName, int propertyInternalId, int length = 0, string type = null, TermSet termSet = null)
 		{
 			var newProperty = false;
 
@@ -616,7 +616,7 @@ namespace PELLATOR.Common
 			else sTypeUserName.Commit();
 
 			// Setting the order on its own is not saved until CommitDisplayOrder runs.
-			profileSubtypeProps.SetDisplayOrderByPropertyName(internalName, displayOrder);
+			profileSubtypeProps.SetDisplayOrderByPropertyName(internalName, propertyInternalId);
 			profileSubtypeProps.CommitDisplayOrder();
 
 			return corePropertyUserName;
@@ -1096,8 +1096,8 @@ namespace PELLATOR.Common
 			string groupName,
 			TermSet termSet,
 			Guid lookupListId,
-			bool required,
-			bool allowMultiValue
+			bool required = false,
+			bool allowMultiValue = false
 			)
 		{
 			// Returns the existing field when one with this id is already present, so a second run

@@ -3,6 +3,7 @@ using System.Management.Automation;
 namespace PELLATOR.DataCreator
 {
     using System;
+    using PELLATOR.Data;
     using PELLATOR.Data.Categories;
     using PELLATOR.DataCreator;
     using Microsoft.SharePoint.PowerShell;

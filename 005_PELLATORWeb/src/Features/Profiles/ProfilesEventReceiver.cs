@@ -23,8 +23,6 @@ namespace PELLATOR.Web.Features.Profiles
         /// </summary>
         public override void FeatureActivated(SPFeatureReceiverProperties properties)
         {
-            System.Diagnostics.Debugger.Launch();
-
             var site = (SPSite)properties.Feature.Parent;
 
             // The section's ID is used as the start, and each property takes the next ID, in this
@@ -39,7 +37,7 @@ namespace PELLATOR.Web.Features.Profiles
 
             var session = new TaxonomySession(site);
             // The group and term set must exist before the term-bound property can refer to them.
-            var group = Common.Utilities.EnsureGroup(session, Constants.Taxonomy.GroupId);
+            var group = Common.Utilities.EnsureGroup(session, Constants.Taxonomy.GroupId, Constants.Taxonomy.GroupName);
             var termSet = Common.Utilities.EnsureTermSet(session, group, Constants.Taxonomy.TermSetId, null, null);
 
             Common.Utilities.EnsureUserProfileProperty(site, "TermSet", "Term Set", propertyInternalId: ++propertyInternalId, termSet: termSet);

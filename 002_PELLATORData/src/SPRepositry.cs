@@ -1,0 +1,14 @@
+namespace PELLATOR.Data {
+	using System.Collections.Generic;
+	using System.Linq;
+	
+	public static class SPRepositry {
+		
+		/// <summary>
+		/// The articles in the Pages library of the current request's web.
+		/// </summary>
+		public static IEnumerable<Article> GetAllArticles() {
+			return new RollupEntitiesDataContext().Articles.ToList();
+		}
+	}
+}
