@@ -45,12 +45,12 @@ namespace PELLATOR.ScriptRunner {
                 string assemblyPath = Environment.CommandLine.Split(
                     ' ').First().Trim(
                         '"');
-                // Strips the last backslash segment, the executable name, leaving the folder with
-                // its trailing backslash. Replace removes every match of that name, so a folder
-                // whose path also contains the name is altered too.
+                // Strips the last path segment, the executable name, leaving the folder with
+                // its trailing separator, '\\' on Windows or '/' under Mono. Replace removes every
+                // match of that name, so a folder whose path also contains the name is altered too.
                 assemblyPath = assemblyPath.Replace(
                     assemblyPath.Split(
-                        '\\').Last(), string.Empty);
+                        '\\', '/').Last(), string.Empty);
                 string fullPath = 
                         Path.Combine(assemblyPath, scriptToRun);
                 StringBuilder sb = new StringBuilder(fullPath);

@@ -138,12 +138,13 @@ namespace System.Management.Automation.Runspaces
 
         List<object> RunScript(string script)
         {
-            var start = new ProcessStartInfo("pwsh", "-NoProfile -NonInteractive -EncodedCommand " + Convert.ToBase64String(Encoding.Unicode.GetBytes(script)))
+            var start = new ProcessStartInfo("pwsh", "-NoProfile -NonInteractive -OutputFormat Text -EncodedCommand " + Convert.ToBase64String(Encoding.Unicode.GetBytes(script)))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
+            start.EnvironmentVariables["NO_COLOR"] = "1";
             var output = new List<object>();
             using (var process = Process.Start(start))
             {
