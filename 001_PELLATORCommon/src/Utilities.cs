@@ -349,8 +349,8 @@ namespace PELLATOR.Common
 		public static SPFile UpdateMasterPageGalleryFile(this SPWeb web, SPFolder gallery, string path)
 		{
 			SPFile file = null;
-			// The file name is the part after the last backslash, which assumes a Windows path.
-			var fileName = path.Split('\\').Last();
+			// The file name is the part after the last separator, a backslash or a slash.
+			var fileName = path.Split('\\', '/').Last();
 
 			using (var reader = new StreamReader(path))
 			{
