@@ -1,0 +1,35 @@
+using System.IO;
+using Xunit;
+
+namespace PELLATOR.Tests
+{
+    public class ScriptRunnerTests
+    {
+        static readonly string Program = Programs.Path("004_PELLATORScriptRunner", "PELLATOR.ScriptRunner.exe");
+
+        [Fact]
+        public void RunsTheNamedScriptBesideItWithTheArguments()
+        {
+            var folder = Path.GetDirectoryName(Program);
+            var output = Path.Combine(Path.GetTempPath(), "pellator-script-output.txt");
+            File.WriteAllText(Path.Combine(folder, "write-args.ps1"), "Param($first, $second)\nSet-Content -Path '" + output + "' -Value \"$first|$second\"\n");
+            File.WriteAllText(Path.Combine(folder, "fail.ps1"), "throw 'boom'\n");
+
+            Programs.Run(Program, "write-args one two", Path.GetTempPath(), out var exitCode);
+            Assert.Equal(0, exitCode);
+            Assert.Equal("one|two", File.ReadAllText(output).Trim());
+            Programs.Run(Program, "write-args.ps1 three four", Path.GetTempPath(), out exitCode);
+            Assert.Equal("three|four", File.ReadAllText(output).Trim());
+
+            Assert.Contains("boom", Programs.Run(Program, "fail", Path.GetTempPath(), out exitCode));
+            Assert.NotEqual(0, exitCode);
+        }
+
+        [Fact]
+        public void WithoutAScriptItStops()
+        {
+            Assert.Contains("System.ArgumentException: No script to run.", Programs.Run(Program, "", Path.GetTempPath(), out var exitCode));
+            Assert.NotEqual(0, exitCode);
+        }
+    }
+}
