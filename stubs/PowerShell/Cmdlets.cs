@@ -50,7 +50,6 @@ namespace System.Management.Automation
     {
         public PSObject(object obj) { BaseObject = obj; }
         public object BaseObject { get; }
-        public override string ToString() { return Convert.ToString(BaseObject); }
     }
 
     public class ErrorRecord

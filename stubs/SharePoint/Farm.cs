@@ -10,7 +10,7 @@ using Microsoft.Office.Server.Search.Administration;
 
 namespace Microsoft.SharePoint.Administration
 {
-    public enum SPObjectStatus { Online, Disabled, Offline, Unprovisioning, Provisioning, Upgrading }
+    public enum SPObjectStatus { Online, Disabled }
 
     public class SPFarm
     {

@@ -41,7 +41,6 @@ namespace Microsoft.SharePoint
         public string InternalName => Get("Name");
         public string StaticName => Get("StaticName") ?? InternalName;
         public string Title { get => Get("DisplayName"); set => Set("DisplayName", value); }
-        public string TypeAsString => Get("Type");
         public string Group { get => Get("Group"); set => Set("Group", value); }
         public bool Required { get => GetBool("Required"); set => SetBool("Required", value); }
         public bool Hidden { get => GetBool("Hidden"); set => SetBool("Hidden", value); }
@@ -147,9 +146,8 @@ namespace Microsoft.SharePoint
 
     public class SPFieldLink
     {
-        public SPFieldLink(SPField field) { Id = field.Id; Name = field.InternalName; }
+        public SPFieldLink(SPField field) { Id = field.Id; }
         public Guid Id { get; }
-        public string Name { get; }
     }
 
     public class SPFieldLinkCollection : IEnumerable<SPFieldLink>
@@ -170,12 +168,10 @@ namespace Microsoft.SharePoint
         public SPFieldLookupValue(int lookupId, string lookupValue) { LookupId = lookupId; LookupValue = lookupValue; }
         public int LookupId { get; }
         public string LookupValue { get; }
-        public override string ToString() { return LookupId + ";#" + LookupValue; }
     }
 
     public class SPFieldLookupValueCollection : List<SPFieldLookupValue>
     {
-        public override string ToString() { return string.Join(";#", this); }
     }
 }
 

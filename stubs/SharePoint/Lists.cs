@@ -11,7 +11,7 @@ namespace Microsoft.SharePoint
 {
     public enum SPListTemplateType { GenericList = 100, DocumentLibrary = 101 }
 
-    public enum SPModerationStatusType { Approved, Denied, Pending, Draft, Scheduled }
+    public enum SPModerationStatusType { Approved, Pending, Draft }
 
     public enum SPFileLevel { Published = 1, Draft = 2, Checkout = 255 }
 
@@ -19,11 +19,10 @@ namespace Microsoft.SharePoint
     {
         int lastItemId;
 
-        internal SPList(SPWeb web, string title, string description, string url)
+        internal SPList(SPWeb web, string title, string url)
         {
             ParentWeb = web;
             Title = title;
-            Description = description;
             Fields = new SPFieldCollection(null, this);
             ContentTypes = new SPContentTypeCollection(null, this);
             Items = new SPListItemCollection(this);
@@ -32,7 +31,6 @@ namespace Microsoft.SharePoint
 
         public Guid ID { get; } = Guid.NewGuid();
         public string Title { get; set; }
-        public string Description { get; set; }
         public SPWeb ParentWeb { get; }
         public SPFieldCollection Fields { get; }
         public SPContentTypeCollection ContentTypes { get; }
@@ -64,13 +62,13 @@ namespace Microsoft.SharePoint
         {
             var url = templateType == SPListTemplateType.DocumentLibrary ? title.Replace(" ", string.Empty) : "Lists/" + title.Replace(" ", string.Empty);
             var contentTypes = templateType == SPListTemplateType.DocumentLibrary ? SPBuiltInContentTypeId.Document : SPBuiltInContentTypeId.Item;
-            return Add(title, description, templateType, Paths.Combine(web.ServerRelativeUrl, url), contentTypes, SPBuiltInContentTypeId.Folder).ID;
+            return Add(title, Paths.Combine(web.ServerRelativeUrl, url), contentTypes, SPBuiltInContentTypeId.Folder).ID;
         }
 
-        internal SPList Add(string title, string description, SPListTemplateType templateType, string url, params SPContentTypeId[] contentTypeIds)
+        internal SPList Add(string title, string url, params SPContentTypeId[] contentTypeIds)
         {
             if (TryGetList(title) != null) throw new SPException(string.Format("A list named \"{0}\" already exists.", title));
-            var list = new SPList(web, title, description, url);
+            var list = new SPList(web, title, url);
             foreach (var id in new[] { SPBuiltInFieldId.Title, SPBuiltInFieldId.ContentTypeId, Publishing.FieldId.ContentType })
                 list.Fields.AddCopy(web.FindField(id));
             foreach (var id in contentTypeIds) list.ContentTypes.Add(web.AvailableContentTypes.First(c => c.Id == id));
@@ -123,7 +121,6 @@ namespace Microsoft.SharePoint
                 switch (fieldName)
                 {
                     case "ID": return ID;
-                    case "UniqueId": return UniqueId;
                     case "FileRef": return File?.ServerRelativeUrl;
                     case "FileLeafRef": return File?.Name;
                     case "FileDirRef": return ParentList.RootFolder.ServerRelativeUrl;

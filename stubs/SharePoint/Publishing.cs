@@ -52,7 +52,7 @@ namespace Microsoft.SharePoint.Publishing
         /// <summary>What activating the publishing web feature gives a web: the Pages library.</summary>
         internal static void Provision(SPWeb web)
         {
-            var pages = web.Lists.Add("Pages", "The publishing pages.", SPListTemplateType.DocumentLibrary, Paths.Combine(web.ServerRelativeUrl, "Pages"),
+            var pages = web.Lists.Add("Pages", Paths.Combine(web.ServerRelativeUrl, "Pages"),
                 ContentTypeId.Page, ContentTypeId.ArticlePage, ContentTypeId.WelcomePage);
             pages.EnableModeration = true;
             foreach (var id in PagesFields.Keys) pages.Fields.AddCopy(web.FindField(id));

@@ -47,7 +47,7 @@ namespace Microsoft.Office.Server.Search.Administration
         internal SearchServiceApplication()
         {
             ContentSources.Add(new SharePointContentSource(LocalSites));
-            Providers.Add("Local SharePoint Provider", new SearchProvider("Local SharePoint Provider"));
+            Providers.Add("Local SharePoint Provider", new SearchProvider());
             Categories.Add(new Category(SharePointCategory));
         }
 
@@ -83,9 +83,7 @@ namespace Microsoft.Office.Server.Search.Administration
 
     public class SearchProvider
     {
-        internal SearchProvider(string name) { Name = name; }
         public Guid Id { get; } = Guid.NewGuid();
-        public string Name { get; }
     }
 
     public class SearchObjectOwner
@@ -195,7 +193,7 @@ namespace Microsoft.Office.Server.Search.Administration
         public ManagedProperty Create(string name, ManagedDataType type)
         {
             if (Contains(name)) throw new InvalidOperationException(string.Format("The managed property {0} already exists.", name));
-            var property = new ManagedProperty(this, name, type, ++lastPid);
+            var property = new ManagedProperty(this, name, ++lastPid);
             Add(property);
             return property;
         }
@@ -206,16 +204,14 @@ namespace Microsoft.Office.Server.Search.Administration
         readonly ManagedPropertyCollection collection;
         MappingCollection mappings = new MappingCollection();
 
-        internal ManagedProperty(ManagedPropertyCollection collection, string name, ManagedDataType type, int pid)
+        internal ManagedProperty(ManagedPropertyCollection collection, string name, int pid)
         {
             this.collection = collection;
             Name = name;
-            ManagedType = type;
             PID = pid;
         }
 
         public string Name { get; }
-        public ManagedDataType ManagedType { get; }
         public int PID { get; }
         public bool Queryable { get; set; }
 

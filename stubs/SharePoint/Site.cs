@@ -188,8 +188,7 @@ namespace Microsoft.SharePoint
             ContentTypes.Add(new SPContentType(ContentTypeId.MasterPage, ContentTypes, "Master Page"));
             ContentTypes.Add(new SPContentType(ContentTypeId.PageLayout, ContentTypes, "Page Layout"));
 
-            var gallery = Lists.Add("Master Page Gallery", "The master page gallery.", SPListTemplateType.DocumentLibrary,
-                Paths.Combine(ServerRelativeUrl, "_catalogs/masterpage"), SPBuiltInContentTypeId.Document, SPBuiltInContentTypeId.Folder);
+            var gallery = Lists.Add("Master Page Gallery", Paths.Combine(ServerRelativeUrl, "_catalogs/masterpage"), SPBuiltInContentTypeId.Document, SPBuiltInContentTypeId.Folder);
             gallery.EnableModeration = true;
             gallery.Fields.AddCopy(Fields[FieldId.AssociatedContentType]);
             Lists.Add("TaxonomyHiddenList", "The taxonomy hidden list.", SPListTemplateType.GenericList);

@@ -8,13 +8,13 @@ using Microsoft.SharePoint.Taxonomy;
 
 namespace Microsoft.Office.Server.UserProfiles
 {
-    public enum ProfileType { User, Organization }
+    public enum ProfileType { User }
 
-    public enum MultiValueSeparator { Comma, Semicolon, Newline, Unknown }
+    public enum MultiValueSeparator { Unknown }
 
-    public enum PrivacyPolicy { Mandatory, OptIn, OptOut, Disabled }
+    public enum PrivacyPolicy { OptIn, OptOut }
 
-    public enum Privacy { Public = 1, Contacts = 2, Organization = 4, Manager = 8, Private = 16, NotSet = 0x40000000 }
+    public enum Privacy { NotSet, Public }
 
     static class ProfileStore
     {
