@@ -28,7 +28,7 @@ namespace PELLATOR.Tests
 
         public static SPFeature WebApplicationFeature(SPWebApplication app, Guid id)
         {
-            return new SPFeature { DefinitionId = id, Definition = new SPFeatureDefinition { Id = id }, Parent = app };
+            return new SPFeature { DefinitionId = id, Definition = new SPFeatureDefinition(), Parent = app };
         }
 
         public static SPSite StructuredSite(string name)

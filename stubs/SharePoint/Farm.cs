@@ -143,7 +143,7 @@ namespace Microsoft.SharePoint.Administration
             path = "/" + path.Trim('/');
             if (Sites.Any(s => s.ServerRelativeUrl.Equals(path, StringComparison.OrdinalIgnoreCase)))
                 throw new SPException(string.Format("Another site already exists at {0}.", path));
-            var site = new SPSite(app, path, title, description, webTemplate);
+            var site = new SPSite(app, path, title, webTemplate);
             Sites.Add(site);
             return site;
         }

@@ -30,13 +30,12 @@ namespace Microsoft.SharePoint
     {
         readonly string requestPath;
 
-        internal SPSite(SPWebApplication app, string path, string title, string description, string template)
+        internal SPSite(SPWebApplication app, string path, string title, string template)
         {
             WebApplication = app;
             ServerRelativeUrl = path;
-            ID = Guid.NewGuid();
             Features = new SPFeatureCollection(this);
-            RootWeb = new SPWeb(this, null, path, title, description, template);
+            RootWeb = new SPWeb(this, null, path, title, template);
             RootWeb.ProvisionSiteCollection();
         }
 
@@ -50,12 +49,10 @@ namespace Microsoft.SharePoint
                 ?? throw new FileNotFoundException(string.Format("The site {0} could not be found.", requestUrl));
             WebApplication = site.WebApplication;
             ServerRelativeUrl = site.ServerRelativeUrl;
-            ID = site.ID;
             Features = site.Features;
             RootWeb = site.RootWeb;
         }
 
-        public Guid ID { get; }
         public SPWebApplication WebApplication { get; }
         public string ServerRelativeUrl { get; }
         public string Url => UrlOf(ServerRelativeUrl);
@@ -93,13 +90,12 @@ namespace Microsoft.SharePoint
 
     public class SPWeb : IDisposable
     {
-        internal SPWeb(SPSite site, SPWeb parent, string serverRelativeUrl, string title, string description, string template)
+        internal SPWeb(SPSite site, SPWeb parent, string serverRelativeUrl, string title, string template)
         {
             Site = site;
             ParentWeb = parent;
             ServerRelativeUrl = serverRelativeUrl;
             Title = title;
-            Description = description;
             WebTemplate = template;
             Webs = new SPWebCollection(this);
             Lists = new SPListCollection(this);
@@ -110,7 +106,6 @@ namespace Microsoft.SharePoint
 
         public Guid ID { get; } = Guid.NewGuid();
         public string Title { get; set; }
-        public string Description { get; set; }
         public string WebTemplate { get; }
         public string Name => ServerRelativeUrl.Substring(ServerRelativeUrl.LastIndexOf('/') + 1);
         public string ServerRelativeUrl { get; }
@@ -207,7 +202,7 @@ namespace Microsoft.SharePoint
             var path = Paths.Combine(parent.ServerRelativeUrl, strWebUrl);
             if (parent.Site.AllWebs.Any(w => w.ServerRelativeUrl.Equals(path, StringComparison.OrdinalIgnoreCase)))
                 throw new SPException(string.Format("A web site is already at {0}.", path));
-            var web = new SPWeb(parent.Site, parent, path, strTitle, strDescription, strWebTemplate);
+            var web = new SPWeb(parent.Site, parent, path, strTitle, strWebTemplate);
             Webs.Add(web);
             return web;
         }
@@ -233,7 +228,6 @@ namespace Microsoft.SharePoint
 
     public class SPFeatureDefinition
     {
-        public Guid Id { get; set; }
         public Version Version { get; set; } = new Version(1, 0, 0, 0);
         public SPObjectStatus Status { get; set; } = SPObjectStatus.Online;
     }
@@ -257,7 +251,7 @@ namespace Microsoft.SharePoint
         {
             var feature = features.FirstOrDefault(f => f.DefinitionId == featureId);
             if (feature != null) return feature;
-            feature = new SPFeature { DefinitionId = featureId, Definition = new SPFeatureDefinition { Id = featureId }, Parent = parent };
+            feature = new SPFeature { DefinitionId = featureId, Definition = new SPFeatureDefinition(), Parent = parent };
             features.Add(feature);
             if (featureId == FeatureIds.OfficePublishingWeb && parent is SPWeb web) PublishingWeb.Provision(web);
             return feature;
