@@ -8,9 +8,8 @@ namespace System.Management.Automation
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CmdletAttribute : Attribute
     {
-        public CmdletAttribute(string verbName, string nounName) { VerbName = verbName; NounName = nounName; }
-        public string VerbName { get; }
-        public string NounName { get; }
+        /// <summary>The cmdlet's name; a host registers it under that name.</summary>
+        public CmdletAttribute(string verbName, string nounName) { }
     }
 
     public static class VerbsCommon

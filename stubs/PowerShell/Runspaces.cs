@@ -36,17 +36,13 @@ namespace System.Management.Automation.Runspaces
     {
         static readonly string[] KnownSnapIns = { "Microsoft.SharePoint.PowerShell" };
 
-        internal readonly List<string> SnapIns = new List<string>();
-
         public static RunspaceConfiguration Create() { return new RunspaceConfiguration(); }
 
         public RunspaceConfigurationEntryCollection<CmdletConfigurationEntry> Cmdlets { get; } = new RunspaceConfigurationEntryCollection<CmdletConfigurationEntry>();
 
         public void AddPSSnapIn(string name, out PSSnapInException warning)
         {
-            warning = null;
-            if (KnownSnapIns.Contains(name, StringComparer.OrdinalIgnoreCase)) SnapIns.Add(name);
-            else warning = new PSSnapInException(string.Format("The Windows PowerShell snap-in '{0}' is not installed on this computer.", name));
+            warning = KnownSnapIns.Contains(name, StringComparer.OrdinalIgnoreCase) ? null : new PSSnapInException(string.Format("The Windows PowerShell snap-in '{0}' is not installed on this computer.", name));
         }
     }
 
