@@ -26,6 +26,21 @@ namespace PELLATOR.Tests
         }
 
         [Fact]
+        public void RunsFromAFolderWithASpaceAndKeepsAnArgumentWithASpaceWhole()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "pellator script runner");
+            Directory.CreateDirectory(folder);
+            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(Program)))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
+            var output = Path.Combine(folder, "output.txt");
+            File.WriteAllText(Path.Combine(folder, "write-args.ps1"), "Param($first, $second)\nSet-Content -Path '" + output + "' -Value \"$first|$second\"\n");
+
+            Programs.Run(Path.Combine(folder, "PELLATOR.ScriptRunner.exe"), "write-args \"one two\" three", Path.GetTempPath(), out var exitCode);
+            Assert.Equal(0, exitCode);
+            Assert.Equal("one two|three", File.ReadAllText(output).Trim());
+        }
+
+        [Fact]
         public void WithoutAScriptItStops()
         {
             Assert.Contains("System.ArgumentException: No script to run.", Programs.Run(Program, "", Path.GetTempPath(), out var exitCode));

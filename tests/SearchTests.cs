@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using Microsoft.Office.Server.Search.Administration;
 using Microsoft.Office.Server.Search.Administration.Query;
 using Microsoft.SharePoint.Publishing;
@@ -12,7 +13,12 @@ namespace PELLATOR.Tests
     /// <summary>The first activation, on a site collection that all the search tests share with the farm's one search application.</summary>
     public class SearchSite
     {
-        public SearchSite() { SearchTests.Activate((Site = Farm.NewSite("search")).WebApplication); }
+        public SearchSite()
+        {
+            Site = Farm.NewSite("search");
+            Site.WebApplication.Properties["PELLATORCrawlAccountPassword"] = "crawl password";
+            SearchTests.Activate(Site.WebApplication);
+        }
 
         public Microsoft.SharePoint.SPSite Site { get; }
     }
@@ -39,6 +45,7 @@ namespace PELLATOR.Tests
             Assert.Equal("/sites/search/pages", site.RootWeb.AllProperties["SRCH_ENH_FTR_URL"]);
             Assert.Contains("/sites/search/pages/results.aspx", (string)site.RootWeb.AllProperties["SRCH_SB_SET_WEB"]);
             Assert.Equal("/sites/search/pages", Application.SearchCenterUrl);
+            Assert.Equal("crawl password", new NetworkCredential(string.Empty, Application.DefaultGatheringPassword).Password);
 
             var schema = new Schema(Application);
             var contentTypeId = schema.AllManagedProperties["PELLATORContentTypeId"];
@@ -60,7 +67,7 @@ namespace PELLATOR.Tests
         }
 
         [Fact]
-        public void SecondActivationUpdatesAndAnEmptyWebApplicationFails()
+        public void SecondActivationUpdatesAndAnEmptyWebApplicationOrAMissingPasswordFails()
         {
             var federation = new FederationManager(Application);
             var owner = new SearchObjectOwner(SearchObjectLevel.Ssa);
@@ -77,6 +84,8 @@ namespace PELLATOR.Tests
 
             var error = Assert.Throws<Exception>(() => Activate(Farm.NewWebApplication("search-empty")));
             Assert.Equal("There are no site collections in the web application.", error.Message);
+            error = Assert.Throws<Exception>(() => Activate(Farm.NewSite("search-no-password").WebApplication));
+            Assert.Equal("The crawl account password is not set on the web application.", error.Message);
         }
 
         [Fact]

@@ -27,11 +27,12 @@ namespace PELLATOR.Common
 
 		public static void DeleteAllSubWebs(this SPWeb web)
 		{
-			var webIds = (from w in web.Webs select w.ID).ToList();
+			// Each web that the enumeration opens is disposed once its id is read.
+			var webIds = web.Webs.Select(w => { using (w) return w.ID; }).ToList();
 
 			// The ids are copied first because deleting while iterating Webs would change the
 			// collection being enumerated.
-			webIds.ForEach(w => web.Webs.Single(x => x.ID.Equals(w)).Delete());
+			webIds.ForEach(w => { using (var subWeb = web.Webs[w]) subWeb.Delete(); });
 
 			web.Update();
 		}
@@ -865,7 +866,11 @@ namespace PELLATOR.Common
 
 		public static SPSite EnsureSearchCenter(this SPWebApplication app, string url, string title, string login, string owner, string email)
 		{
-			var site = app.Sites.FirstOrDefault(s => s.ServerRelativeUrl.Equals(url, StringComparison.InvariantCultureIgnoreCase));
+			// Only the matching site collection is handed back; the others that the enumeration
+			// opens are disposed.
+			var sites = app.Sites.ToList();
+			var site = sites.FirstOrDefault(s => s.ServerRelativeUrl.Equals(url, StringComparison.InvariantCultureIgnoreCase));
+			sites.Where(s => s != site).ToList().ForEach(s => s.Dispose());
 
 			if (site == null)
 			{
@@ -1223,7 +1228,7 @@ namespace PELLATOR.Common
 		{
 			// Spaces are removed, the rest is URL encoded and any leading slash is trimmed, giving
 			// a relative web URL; "My Team" becomes "MyTeam".
-			return HttpUtility.UrlEncode(name.Replace(" ", string.Empty)).TrimStart('/');
+			return HttpUtility.UrlEncode(name.Replace(" ", string.Empty).TrimStart('/'));
 		}
 	}
 }

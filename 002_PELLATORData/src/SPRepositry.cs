@@ -8,7 +8,7 @@ namespace PELLATOR.Data {
 		/// The articles in the Pages library of the current request's web.
 		/// </summary>
 		public static IEnumerable<Article> GetAllArticles() {
-			return new RollupEntitiesDataContext().Articles.ToList();
+			using (var dc = new RollupEntitiesDataContext()) return dc.Articles.ToList();
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace PELLATOR.DataCreator
             this.Host.UI.WriteLine(ConsoleColor.Magenta, ConsoleColor.Black, string.Format("Creating the {0} category...", this.Category));
             // The data context is bound to the site at Url, so the category goes to whichever web
             // that address resolves to.
-            CategoryEntitiesDataContext dc = new CategoryEntitiesDataContext(this.Url);
+            using CategoryEntitiesDataContext dc = new CategoryEntitiesDataContext(this.Url);
             dc.ObjectTrackingEnabled = true;
             // Tracking must be on before inserting; with it off, the context is read-only and the
             // insert cannot be submitted.

@@ -90,7 +90,7 @@ namespace PELLATOR.DataCreator
                     {
                         // Categories are always read from the root web of the site collection,
                         // whatever web the page goes into.
-                        var dc = new CategoryEntitiesDataContext(site.RootWeb.Url);
+                        using var dc = new CategoryEntitiesDataContext(site.RootWeb.Url);
                         // The match ignores case, but more than one category with the same title
                         // makes SingleOrDefault throw.
                         var category = dc.CategoryLookup.SingleOrDefault(x => x.Title.Equals(this.Category, StringComparison.InvariantCultureIgnoreCase));

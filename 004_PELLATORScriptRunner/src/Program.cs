@@ -42,9 +42,7 @@ namespace PELLATOR.ScriptRunner {
                 Pipeline pipeline = runspace.CreatePipeline();
 
                 // locate script to run
-                string assemblyPath = Environment.CommandLine.Split(
-                    ' ').First().Trim(
-                        '"');
+                string assemblyPath = Environment.GetCommandLineArgs().First();
                 // Strips the last path segment, the executable name, leaving the folder with
                 // its trailing separator, '\\' on Windows or '/' under Mono. Replace removes every
                 // match of that name, so a folder whose path also contains the name is altered too.
@@ -53,8 +51,7 @@ namespace PELLATOR.ScriptRunner {
                         '\\', '/').Last(), string.Empty);
                 string fullPath = 
                         Path.Combine(assemblyPath, scriptToRun);
-                StringBuilder sb = new StringBuilder(fullPath);
-                sb.Append(" ");
+                Command command = new Command(fullPath);
 
                 // build up parms to pass to PowerShell script
                 // note that since we are using PS parameters, you will need to have 
@@ -65,10 +62,10 @@ namespace PELLATOR.ScriptRunner {
                 //    [parm2]
                 // )
                 // 
-                args.ToList().Skip(1).ToList().ForEach(arg => sb.AppendFormat("{0} ", arg));
+                args.ToList().Skip(1).ToList().ForEach(arg => command.Parameters.Add(null, arg));
 
                 // run script
-                pipeline.Commands.AddScript(sb.ToString());
+                pipeline.Commands.Add(command);
                 // Output and errors are discarded; only a terminating error surfaces, as an
                 // exception.
                 pipeline.Invoke();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Management.Automation;
@@ -23,27 +24,28 @@ namespace FarmHost
 {
     /// <summary>
     /// FarmHost [COMMAND-FILE] [PAGE-URL...]: creates http://localhost/ rooted in this folder with its root site
-    /// collection, activates the features as SharePoint does, runs the file's PowerShell command lines with the two
-    /// cmdlets registered, then requests each page through ASP.NET and prints its HTML. The farm lives in memory, so
-    /// all of it runs in the ASP.NET application domain.
+    /// collection, sets on it the crawl account password of FarmHost.exe.config, activates the features as SharePoint
+    /// does, runs the file's PowerShell command lines with the two cmdlets registered, then requests each page through
+    /// ASP.NET and prints its HTML. The farm lives in memory, so all of it runs in the ASP.NET application domain.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
             var host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", AppDomain.CurrentDomain.BaseDirectory);
-            return host.Run(args);
+            return host.Run(args, ConfigurationManager.AppSettings["PELLATORCrawlAccountPassword"]);
         }
     }
 
     public class Host : MarshalByRefObject
     {
-        public int Run(string[] args)
+        public int Run(string[] args, string crawlAccountPassword)
         {
             var failures = 0;
             var app = new SPWebApplication("http://localhost/", HttpRuntime.AppDomainAppPath);
             var site = app.Sites.Add("/", "PELLATOR", "The PELLATOR portal.", 1033, "BLANKINTERNET#0", "Administrator", "Administrator", "admin@portal.example");
             Console.WriteLine("Created {0}", site.Url);
+            app.Properties["PELLATORCrawlAccountPassword"] = crawlAccountPassword;
 
             Activate("Mods", new ModsEventReceiver(), new SPFeature { DefinitionId = Constants.Features.Mods, Definition = new SPFeatureDefinition(), Parent = app });
             var structure = Activate("Structure", new StructureEventReceiver(), site.Features.Add(Constants.Features.Structure));

@@ -1,5 +1,5 @@
 // Stand-in for Windows PowerShell 5.1 (System.Management.Automation.Runspaces): a runspace runs registered cmdlets
-// in-process and hands scripts to PowerShell 7 (pwsh on PATH) as a child process.
+// in-process and hands scripts and other commands to PowerShell 7 (pwsh on PATH) as a child process.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -87,8 +87,7 @@ namespace System.Management.Automation.Runspaces
         List<object> RunCmdlet(Command command)
         {
             var entry = runspace.RunspaceConfiguration.Cmdlets.FirstOrDefault(c => c.Name.Equals(command.CommandText, StringComparison.OrdinalIgnoreCase));
-            if (entry == null)
-                throw new InvalidOperationException(string.Format("The term '{0}' is not recognized as the name of a cmdlet.", command.CommandText));
+            if (entry == null) return RunScript(Invocation(command));
             var cmdlet = (Cmdlet)Activator.CreateInstance(entry.ImplementingType);
             Bind(cmdlet, command.Parameters);
             if (cmdlet is PSCmdlet ps) ps.Host = runspace.Host;
@@ -130,6 +129,17 @@ namespace System.Management.Automation.Runspaces
                     throw new ArgumentException(string.Format("Cannot validate argument on parameter '{0}'. The argument is null or empty. Provide an argument that is not null or empty, and then try the command again.", pair.Key.Name));
                 pair.Key.SetValue(cmdlet, pair.Value == null ? null : Convert.ChangeType(pair.Value, pair.Key.PropertyType));
             }
+        }
+
+        /// <summary>A script file or other command for pwsh: its name and values go base64-encoded, so none of their
+        /// characters is read as script.</summary>
+        static string Invocation(Command command)
+        {
+            string Literal(object value) => "(Decode '" + Convert.ToBase64String(Encoding.UTF8.GetBytes(Convert.ToString(value))) + "')";
+            var script = new StringBuilder("function Decode($s) { [Text.Encoding]::UTF8.GetString([Convert]::FromBase64String($s)) }\n& " + Literal(command.CommandText));
+            foreach (var parameter in command.Parameters)
+                script.Append(parameter.Name == null ? " " + Literal(parameter.Value) : " -" + parameter.Name + ":" + Literal(parameter.Value));
+            return script.ToString();
         }
 
         List<object> RunScript(string script)

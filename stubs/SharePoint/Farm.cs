@@ -98,6 +98,7 @@ namespace Microsoft.SharePoint.Administration
         internal string WebConfigPath => Path.Combine(RootFolder, "web.config");
         public SPFarm Farm => SPFarm.Local;
         public SPSiteCollection Sites { get; }
+        public System.Collections.Hashtable Properties { get; } = new System.Collections.Hashtable();
         public Collection<SPWebConfigModification> WebConfigModifications { get; } = new Collection<SPWebConfigModification>();
 
         public void Update() { }

@@ -53,6 +53,7 @@ namespace Microsoft.Office.Server.Search.Administration
 
         public string SearchCenterUrl { get; set; }
         public string DefaultGatheringAccount { get; internal set; }
+        public SecureString DefaultGatheringPassword { get; internal set; }
         internal ContentSourceCollection ContentSources { get; } = new ContentSourceCollection();
         internal List<Category> Categories { get; } = new List<Category>();
         internal ManagedPropertyCollection ManagedProperties { get; } = new ManagedPropertyCollection();
@@ -100,7 +101,11 @@ namespace Microsoft.Office.Server.Search.Administration
 
         public ContentSourceCollection ContentSources => application.ContentSources;
 
-        public void SetDefaultGatheringAccount(string account, SecureString password) { application.DefaultGatheringAccount = account; }
+        public void SetDefaultGatheringAccount(string account, SecureString password)
+        {
+            application.DefaultGatheringAccount = account;
+            application.DefaultGatheringPassword = password;
+        }
     }
 
     public class ContentSourceCollection : List<ContentSource>

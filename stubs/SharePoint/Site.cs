@@ -207,6 +207,8 @@ namespace Microsoft.SharePoint
             return web;
         }
 
+        public SPWeb this[Guid id] => Webs.First(w => w.ID.Equals(id));
+
         public IEnumerator<SPWeb> GetEnumerator() { return Webs.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

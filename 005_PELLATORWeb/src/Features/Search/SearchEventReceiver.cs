@@ -28,8 +28,11 @@ namespace PELLATOR.Web.Features.Search
         {
             var webApp = properties.Feature.Parent as SPWebApplication;
             // SingleOrDefault throws when there is no root site collection and more than one other
-            // exists.
-            var site = webApp.Sites.FirstOrDefault(s => s.ServerRelativeUrl.Equals("/")) ?? webApp.Sites.SingleOrDefault();
+            // exists. Every site collection that the enumeration opens is disposed, the chosen one
+            // when the method ends.
+            var sites = webApp.Sites.ToList();
+            using var site = sites.FirstOrDefault(s => s.ServerRelativeUrl.Equals("/")) ?? sites.SingleOrDefault();
+            sites.Where(s => s != site).ToList().ForEach(s => s.Dispose());
 
             if (site == null)
                 throw new Exception("There are no site collections in the web application.");
@@ -55,7 +58,7 @@ namespace PELLATOR.Web.Features.Search
             // Crawl account in the server's domain; the same account is made owner of the search
             // centre.
             var account = string.Format(@"{0}\{1}", Environment.UserDomainName, "Administrator");
-            var searchSiteSite = Common.Utilities.EnsureSearchCenter(
+            using var searchSiteSite = Common.Utilities.EnsureSearchCenter(
                 webApp,
                 "/sites/search",
                 "PELLATOR Search",
@@ -63,9 +66,16 @@ namespace PELLATOR.Web.Features.Search
                 "Administrator",
                 "search.admin@portal.example");
 
+            // The crawl account's password is a setting of the web application, kept in its
+            // property bag under PELLATORCrawlAccountPassword.
+            var setting = webApp.Properties["PELLATORCrawlAccountPassword"] as string;
+
+            if (string.IsNullOrEmpty(setting))
+                throw new Exception("The crawl account password is not set on the web application.");
+
             var password = new SecureString();
 
-            "<password>".ToList().ForEach(x => password.AppendChar(x));
+            setting.ToList().ForEach(x => password.AppendChar(x));
 
             content.SetDefaultGatheringAccount(account, password);
 
