@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.IO;
