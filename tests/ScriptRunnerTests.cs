@@ -5,7 +5,7 @@ namespace PELLATOR.Tests
 {
     public class ScriptRunnerTests
     {
-        static readonly string Program = Programs.Path("004_PELLATORScriptRunner", "PELLATOR.ScriptRunner.exe");
+        static readonly string Program = Programs.Path("PELLATOR.ScriptRunner", "PELLATOR.ScriptRunner.exe");
 
         [Fact]
         public void RunsTheNamedScriptBesideItWithTheArguments()
