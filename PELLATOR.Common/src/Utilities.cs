@@ -88,7 +88,7 @@ namespace PELLATOR.Common
 				LookupList = lookup.ID.ToString(),
 				AllowMultipleValues = allowMultiValue,
 				UnlimitedLengthInDocumentLibrary = true,
-				LookupField = "Title"
+				LookupField = Constants.SiteColumns.Title
 			};
 
 			web.Fields.AddFieldAsXml(GetSchemaForFieldWithIdAndInteralName(field, id, internalName));
@@ -299,7 +299,7 @@ namespace PELLATOR.Common
 		public static SPFile AddPageToMasterPageGallery(this SPWeb web, string relativePath, string fileName, string title, SPContentTypeId contentTypeId, SPContentType associatedContentType)
 		{
 			SPFile file = null;
-			var gallery = web.Lists["Master Page Gallery"].RootFolder;
+			var gallery = web.Lists[Constants.Lists.MasterPageGallery].RootFolder;
 
 			using (var reader = new StreamReader(Path.Combine(SPUtility.GetVersionedGenericSetupPath(relativePath, 15), fileName)))
 			{
@@ -334,7 +334,7 @@ namespace PELLATOR.Common
 		public static void UpdatePageHTML(this SPWeb web, string path)
 		{
 			path = SPUtility.GetVersionedGenericSetupPath(path, 15);
-			var gallery = web.Lists["Master Page Gallery"].RootFolder;
+			var gallery = web.Lists[Constants.Lists.MasterPageGallery].RootFolder;
 
 			foreach (var file in Directory.GetFiles(path).ToList())
 			{
@@ -403,7 +403,7 @@ namespace PELLATOR.Common
 
 		public static PublishingPage CreatePage(this SPWeb web, SPListItem pageLayoutListItem, string pageFileName, string pageTitle, bool setHome)
 		{
-			var gallery = web.Site.RootWeb.Lists["Master Page Gallery"];
+			var gallery = web.Site.RootWeb.Lists[Constants.Lists.MasterPageGallery];
 
 
 			// The "/pages/" prefix is stripped after lowercasing, so the page file name always
@@ -904,7 +904,7 @@ namespace PELLATOR.Common
 				result.Name = name;
 				result.CreateQueryTransform(new QueryTransformProperties(), queryTemplate);
 
-				result.ProviderId = federationManager.ListProviders()["Local SharePoint Provider"].Id;
+				result.ProviderId = federationManager.ListProviders()[Constants.Search.System.LocalSharePointSearchProvider].Id;
 			}
 			else
 			{
@@ -936,7 +936,7 @@ namespace PELLATOR.Common
 			{
 				// The address is removed from the default content source first so the same URL is
 				// not crawled by two sources.
-				var resource = content.ContentSources["Local SharePoint sites"];
+				var resource = content.ContentSources[Constants.Search.System.SourceLocalSharePointSites];
 				var startAddress = resource.StartAddresses.Cast<Uri>().FirstOrDefault(u => u.Equals(uri));
 
 				if (startAddress != null)
@@ -1170,8 +1170,8 @@ namespace PELLATOR.Common
 				var termSet = session.EnsureTermSet(group, termSetId, string.Empty, null);
 				if (termSet == null) throw new Exception(String.Format("The {0} term set was not found.", termSetId));
 
-				var hiddenList = web.Lists.TryGetList("TaxonomyHiddenList");
-				if (hiddenList == null) throw new Exception(String.Format("The {0} list was not found.", "TaxonomyHiddenList"));
+				var hiddenList = web.Lists.TryGetList(Constants.Lists.Taxonomy);
+				if (hiddenList == null) throw new Exception(String.Format("The {0} list was not found.", Constants.Lists.Taxonomy));
 
 				var taxField = web.TryGetField(fieldId) as TaxonomyField;
 				if (taxField == null) throw new Exception(String.Format("The {0} field was not found.", fieldId));

@@ -33,14 +33,14 @@ namespace PELLATOR.Web.Features.Mods
             var attributes = new Dictionary<string, string>
             {
                 { "Assembly", Assembly.GetExecutingAssembly().FullName },
-                { "Namespace", "PELLATOR.Web" },
+                { "Namespace", Constants.Misc.WebNamespce },
                 { "TypeName", "*" },
                 { "Safe", bool.TrueString }
             };
 
             // The modification is keyed by the receiver type, so deactivation can remove exactly
             // the entries it added.
-            Utilities.AddElementMod<ModsEventReceiver>(webApp, "SafeControl", "configuration/SharePoint/SafeControls", attributes);
+            Utilities.AddElementMod<ModsEventReceiver>(webApp, Constants.Mods.SafeControlElement, Constants.Mods.SafeControlXPath, attributes);
             // Nothing is written to web.config until the modifications are applied here.
             Utilities.UpdateMods(webApp);
         }

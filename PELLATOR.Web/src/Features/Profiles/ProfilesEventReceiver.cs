@@ -27,20 +27,20 @@ namespace PELLATOR.Web.Features.Profiles
 
             // The section's ID is used as the start, and each property takes the next ID, in this
             // order.
-            var propertyInternalId = Common.Utilities.EnsureProfileSection(site, "PELLATORSection", "PELLATOR Section");
+            var propertyInternalId = Common.Utilities.EnsureProfileSection(site, Constants.UserProfiles.Section.InternalName, Constants.UserProfiles.Section.DisplayName);
 
             // Prefix increment gives the section ID plus one, two, three and four to the
             // properties in turn.
-            Common.Utilities.EnsureUserProfileProperty(site, "MyBio", "My Bio", propertyInternalId: ++propertyInternalId, length: 3600, type: "HTML");
-            Common.Utilities.EnsureUserProfileProperty(site, "EmployeeID", "Employee ID", propertyInternalId: ++propertyInternalId, length: 255, type: "string (Single Value)");
-            Common.Utilities.EnsureUserProfileProperty(site, "ILikeTrees", "I Like Trees", propertyInternalId: ++propertyInternalId, type: "boolean");
+            Common.Utilities.EnsureUserProfileProperty(site, Constants.UserProfiles.MyBio.InternalName, Constants.UserProfiles.MyBio.DisplayName, propertyInternalId: ++propertyInternalId, length: Constants.UserProfiles.MyBio.Length, type: Constants.UserProfiles.MyBio.Type);
+            Common.Utilities.EnsureUserProfileProperty(site, Constants.UserProfiles.EmployeeId.InternalName, Constants.UserProfiles.EmployeeId.DisplayName, propertyInternalId: ++propertyInternalId, length: Constants.UserProfiles.EmployeeId.Length, type: Constants.UserProfiles.EmployeeId.Type);
+            Common.Utilities.EnsureUserProfileProperty(site, Constants.UserProfiles.ILikeTrees.InternalName, Constants.UserProfiles.ILikeTrees.DisplayName, propertyInternalId: ++propertyInternalId, type: Constants.UserProfiles.ILikeTrees.Type);
 
             var session = new TaxonomySession(site);
             // The group and term set must exist before the term-bound property can refer to them.
             var group = Common.Utilities.EnsureGroup(session, Constants.Taxonomy.GroupId, Constants.Taxonomy.GroupName);
             var termSet = Common.Utilities.EnsureTermSet(session, group, Constants.Taxonomy.TermSetId, null, null);
 
-            Common.Utilities.EnsureUserProfileProperty(site, "TermSet", "Term Set", propertyInternalId: ++propertyInternalId, termSet: termSet);
+            Common.Utilities.EnsureUserProfileProperty(site, Constants.UserProfiles.TermSet.InternalName, Constants.UserProfiles.TermSet.DisplayName, propertyInternalId: ++propertyInternalId, termSet: termSet);
         }
 
         public override void FeatureDeactivating(SPFeatureReceiverProperties properties)

@@ -57,13 +57,13 @@ namespace PELLATOR.Web.Features.Search
 
             // Crawl account in the server's domain; the same account is made owner of the search
             // centre.
-            var account = string.Format(@"{0}\{1}", Environment.UserDomainName, "Administrator");
+            var account = string.Format(@"{0}\{1}", Environment.UserDomainName, Common.Constants.Search.Admin.Username);
             using var searchSiteSite = Common.Utilities.EnsureSearchCenter(
                 webApp,
-                "/sites/search",
-                "PELLATOR Search",
+                Common.Constants.Search.SearchCenter.Url,
+                Common.Constants.Search.SearchCenter.Title,
                 account,
-                "Administrator",
+                Common.Constants.Search.Admin.Username,
                 "search.admin@portal.example");
 
             // The crawl account's password is a setting of the web application, kept in its
@@ -88,30 +88,30 @@ namespace PELLATOR.Web.Features.Search
 
             searchApp.SearchCenterUrl = searchUrl;
             // These web properties point the site's search settings at the search centre.
-            site.RootWeb.AllProperties["SRCH_ENH_FTR_URL"] = searchUrl;
-            site.RootWeb.AllProperties["SRCH_ENH_FTR_URL_SITE"] = searchUrl;
+            site.RootWeb.AllProperties[Common.Constants.Search.System.SearchCenterWebURLKey] = searchUrl;
+            site.RootWeb.AllProperties[Common.Constants.Search.System.SearchCenterSiteURLKey] = searchUrl;
 
             var sharedSearchBoxSettings = new SharedSearchBoxSettings(false, searchUrl + "/results.aspx", false);
 
             // SetProperty then Update persists the serialized search box settings on the root web.
-            site.RootWeb.SetProperty("SRCH_SB_SET_WEB", sharedSearchBoxSettings.Serialize());
+            site.RootWeb.SetProperty(Common.Constants.Search.System.SearchCenterSettingsKey, sharedSearchBoxSettings.Serialize());
             site.RootWeb.Update();
 
             // Maps crawled properties to managed properties; the result source query relies on the
             // first.
-            Common.Utilities.EnsureSearchProperty(schema, "ows_ContentTypeId", "PELLATORContentTypeId", ManagedDataType.Text);
-            Common.Utilities.EnsureSearchProperty(schema, "ows_Abstract", "Abstract", ManagedDataType.Text);
-            Common.Utilities.EnsureSearchProperty(schema, "ows_CategoryLookup", "CategoryLookup", ManagedDataType.Text);
+            Common.Utilities.EnsureSearchProperty(schema, Common.Constants.Search.System.CrawledPropertyContentTypeId, Common.Constants.Search.ManagedProperties.PELLATORContentTypeId, ManagedDataType.Text);
+            Common.Utilities.EnsureSearchProperty(schema, Common.Constants.Search.CrawledProperties.Abstract, Common.Constants.Search.ManagedProperties.Abstract, ManagedDataType.Text);
+            Common.Utilities.EnsureSearchProperty(schema, Common.Constants.Search.CrawledProperties.CategoryLookup, Common.Constants.Search.ManagedProperties.CategoryLookup, ManagedDataType.Text);
 
             var contentType = Common.Utilities.GetContentTypeId(ContentTypeId.Page, Common.Constants.ContentTypes.RollupArticle.Id);
 
             // Prefix match on the content type ID also returns content types that inherit from the
             // rollup article.
-            var query = string.Format(@"{{searchTerms}} {0}:{1}*", "PELLATORContentTypeId", contentType);
+            var query = string.Format(Common.Constants.Search.Source.QueryTemplateFormat, Common.Constants.Search.ManagedProperties.PELLATORContentTypeId, contentType);
 
-            Common.Utilities.EnsureResultSource(searchApp, "PELLATOR Result Source", query);
+            Common.Utilities.EnsureResultSource(searchApp, Common.Constants.Search.Source.Name, query);
 
-            Common.Utilities.EnsureContentSource(searchApp, site.Url, "PELLATOR Content Source");
+            Common.Utilities.EnsureContentSource(searchApp, site.Url, Common.Constants.Search.Source.ContentSource);
 
             // Saves the search centre URL and other search application changes.
             searchApp.Update(true);

@@ -35,12 +35,12 @@ namespace PELLATOR.Web.Features.Structure
             SPSite site = (SPSite)properties.Feature.Parent;
             SPWeb web = site.RootWeb;
             TaxonomySession termStore = new TaxonomySession(site);
-            Group group = Utilities.EnsureGroup(termStore, Constants.Taxonomy.GroupId, "PELLATOR Group");
-            TermSet termSet = Utilities.EnsureTermSet(termStore, group, Constants.Taxonomy.TermSetId, "PELLATOR Term Set",
+            Group group = Utilities.EnsureGroup(termStore, Constants.Taxonomy.GroupId, Constants.Taxonomy.GroupName);
+            TermSet termSet = Utilities.EnsureTermSet(termStore, group, Constants.Taxonomy.TermSetId, Constants.Taxonomy.TermSetName,
                 new Dictionary<Guid, string>
                     {
-                        { Constants.Taxonomy.ParentTerm.Id, "Parent Term" },
-                        { Constants.Taxonomy.AnotherTerm.Id, "Another Term" }
+                        { Constants.Taxonomy.ParentTerm.Id, Constants.Taxonomy.ParentTerm.Name },
+                        { Constants.Taxonomy.AnotherTerm.Id, Constants.Taxonomy.AnotherTerm.Name }
                     });
 
             // Sub-terms can only be added once the term set holds the parent term's ID, so this
@@ -59,40 +59,40 @@ namespace PELLATOR.Web.Features.Structure
 
             // Add PELLATOR Site Columns
             HtmlField abstractField = Utilities.CreateHTMLSiteColumn(web, Constants.SiteColumns.Abstract.Id,
-                "Abstract", "Abstract",
-                "PELLATOR Site Columns");
+                Constants.SiteColumns.Abstract.DisplayName, Constants.SiteColumns.Abstract.InternalName,
+                Constants.SiteColumns.GroupName);
 
             // Each column uses a fixed ID from Constants, so the content types below can reference
             // the columns by ID.
             HtmlField mainContentField = Utilities.CreateHTMLSiteColumn(web, Constants.SiteColumns.MainContent.Id,
-                "Main Content", "MainContent",
-                "PELLATOR Site Columns");
+                Constants.SiteColumns.MainContent.DisplayName, Constants.SiteColumns.MainContent.InternalName,
+                Constants.SiteColumns.GroupName);
 
             LinkField externalLink = Utilities.CreateLinkSiteColumn(web, Constants.SiteColumns.ExternalLink.Id,
-                "External Link", "ExternalLink",
-                "PELLATOR Site Columns");
+                Constants.SiteColumns.ExternalLink.DisplayName, Constants.SiteColumns.ExternalLink.InternalName,
+                Constants.SiteColumns.GroupName);
 
             SPField rollupDate = Utilities.CreateSiteColumn(web, Constants.SiteColumns.RollupDate.Id,
-                "Rollup Date", "RollupDate",
-                "PELLATOR Site Columns",
+                Constants.SiteColumns.RollupDate.DisplayName, Constants.SiteColumns.RollupDate.InternalName,
+                Constants.SiteColumns.GroupName,
                 SPFieldType.DateTime);
 
             SPField imageField = Utilities.CreateImageSiteColumn(web, Constants.SiteColumns.ThumbnailImage.Id,
-                "Thumbnail Image", "ThumbnailImage",
-                "PELLATOR Site Columns");
+                Constants.SiteColumns.ThumbnailImage.DisplayName, Constants.SiteColumns.ThumbnailImage.InternalName,
+                Constants.SiteColumns.GroupName);
 
             // The taxonomy column needs the ID of this hidden list. If the list is absent,
             // TryGetList returns null and the next statement throws.
-            SPList taxonomyHiddenList = web.Lists.TryGetList("TaxonomyHiddenList");
+            SPList taxonomyHiddenList = web.Lists.TryGetList(Constants.Lists.Taxonomy);
             SPField taxonomyField = Utilities.CreateTaxonomySiteColumn(web, Constants.SiteColumns.TaxField.Id,
                 Constants.SiteColumns.TaxField.NoteId,
-                "Taxonomy Field", "TaxonomyField",
-                "PELLATOR Site Columns", termSet, taxonomyHiddenList.ID);
+                Constants.SiteColumns.TaxField.DisplayName, Constants.SiteColumns.TaxField.InternalName,
+                Constants.SiteColumns.GroupName, termSet, taxonomyHiddenList.ID);
 
 
             // Add Content Type for Rollup Posts
             SPContentType rollupPostContentType = Utilities.CreateContentType(web, Constants.ContentTypes.RollupArticle.Id,
-                                           Constants.ContentTypes.RollupArticle.Name, "PELLATOR Content Types",
+                                           Constants.ContentTypes.RollupArticle.Name, Constants.ContentTypes.GroupName,
                                            ContentTypeId.Page,
                                            Constants.SiteColumns.MainContent.Id,
                                            Constants.SiteColumns.Abstract.Id,
@@ -104,15 +104,15 @@ namespace PELLATOR.Web.Features.Structure
             // Add Content Type for Rollup Category
             SPContentType categoryContentType = Utilities.CreateContentType(web, Constants.ContentTypes.RollupCategory.Id,
                                Constants.ContentTypes.RollupCategory.Name,
-                               "PELLATOR Content Types",
+                               Constants.ContentTypes.GroupName,
                                SPBuiltInContentTypeId.Item,
                                abstractField.Id);
 
             // Create Category Publishing Site
-            SPWeb categoryWeb = Utilities.CreatePublishingSubSite(web, "Category");
+            SPWeb categoryWeb = Utilities.CreatePublishingSubSite(web, Constants.Webs.Category);
 
             // Create Rollup Publishing Site
-            SPWeb rollupWeb = Utilities.CreatePublishingSubSite(categoryWeb, "Rollup");
+            SPWeb rollupWeb = Utilities.CreatePublishingSubSite(categoryWeb, Constants.Webs.Rollup);
 
             // Neuter Pages library in Publishing Sites
 
@@ -122,37 +122,37 @@ namespace PELLATOR.Web.Features.Structure
             Utilities.NeuterPagesLibrary(rollupWeb, rollupPostContentType);
 
             // Create Category list
-            SPList lookupList = Utilities.CreateGenericList(web, "Category Lookup");
+            SPList lookupList = Utilities.CreateGenericList(web, Constants.Lists.CategoryLookup);
             // The lookup column is created after this list because it binds to the list instance.
             Utilities.AssociateWithContentTypes(lookupList, categoryContentType);
 
             // Add lookup field to rollup posts
             SPFieldLookup lookupField = Utilities.CreateLookupSiteColumn(web, Constants.SiteColumns.CategoryLookup.Id,
-               "Category Lookup", "CategoryLookup",
-               "PELLATOR Site Columns", lookupList, false, false);
+               Constants.SiteColumns.CategoryLookup.DisplayName, Constants.SiteColumns.CategoryLookup.InternalName,
+               Constants.SiteColumns.GroupName, lookupList, false, false);
             // Added after the content type already exists, because the lookup column can only be
             // made once the list exists.
             Utilities.AddColumns(rollupPostContentType, lookupField);
 
             // Upload Publishing master page
-            SPFile masterPage = Utilities.AddPageToMasterPageGallery(web, @"TEMPLATE\LAYOUTS\PELLATOR.Web\MasterPages", "PELLATORPublishingMasterPage.Master", "PELLATOR Publishing Master Page", ContentTypeId.MasterPage, null);
+            SPFile masterPage = Utilities.AddPageToMasterPageGallery(web, Constants.Misc.MasterPageRelativePath, Constants.MasterPages.PELLATORPublishingMasterPageFileName, Constants.MasterPages.PELLATORPublishingMasterPageTitle, ContentTypeId.MasterPage, null);
             // Passing an empty string as the last argument leaves the choice of master page to the
             // shared helper.
             Utilities.SetMasterPage(web, masterPage, string.Empty);
 
             // Add Page Layouts
-            SPFile rollupArticlePageLayout = Utilities.AddPageToMasterPageGallery(web, @"TEMPLATE\LAYOUTS\PELLATOR.Web\PageLayouts", "PELLATORWebPartPageLayout.aspx", "PELLATOR Web Part Page Layout", ContentTypeId.PageLayout, rollupPostContentType);
+            SPFile rollupArticlePageLayout = Utilities.AddPageToMasterPageGallery(web, Constants.Misc.PageLayoutsRelativePath, Constants.PageLayouts.PELLATORWebPartPageLayoutFileName, Constants.PageLayouts.PELLATORWebPartPageLayoutTitle, ContentTypeId.PageLayout, rollupPostContentType);
 
 
             #region ShowStuffFromList Web Part
 
             // Create Rollup page
-            PublishingPage rollupArticlesPage = Utilities.CreatePage(web, rollupArticlePageLayout.Item, "RollupArticles.aspx", "Rollup Articles", true);
+            PublishingPage rollupArticlesPage = Utilities.CreatePage(web, rollupArticlePageLayout.Item, Constants.Pages.RollupArticleFileName, Constants.Pages.RollupArticleTitle, true);
             // The title is only the display title of the web part instance on the page.
             var smartWebPart = new ShowStuffFromList() { Title = "All Code Rules!" };
 
             // "Top" must match a web part zone ID defined in the page layout uploaded above.
-            Utilities.AddWebPartsToPageAndPublish(web, rollupArticlesPage, "Top", smartWebPart);
+            Utilities.AddWebPartsToPageAndPublish(web, rollupArticlesPage, Constants.WebPartZones.Top, smartWebPart);
 
             #endregion
         }
@@ -202,7 +202,7 @@ namespace PELLATOR.Web.Features.Structure
         private void UpgradeToVersionTwo(SPSite site)
         {
             // Disposed by the using block because OpenWeb returns a new SPWeb the caller owns.
-            using (var rollupWeb = site.OpenWeb((string.Format("{0}/{1}", Utilities.GetUrlFromWebName("Category"), Utilities.GetUrlFromWebName("Rollup")))))
+            using (var rollupWeb = site.OpenWeb((string.Format("{0}/{1}", Utilities.GetUrlFromWebName(Constants.Webs.Category), Utilities.GetUrlFromWebName(Constants.Webs.Rollup)))))
             {
                 var rollupPages = Utilities.GetPagesList(rollupWeb);
                 var rollupView = rollupPages.DefaultView;
