@@ -892,10 +892,9 @@ namespace PELLATOR.Common
 
 		public static Source EnsureResultSource(this SearchServiceApplication app, string name, string queryTemplate)
 		{
-			Source result = null;
 			var federationManager = new FederationManager(app);
 			var owner = new SearchObjectOwner(SearchObjectLevel.Ssa);
-			result = federationManager.GetSourceByName(name, owner);
+			var result = federationManager.GetSourceByName(name, owner);
 
 			if (result == null)
 			{
@@ -971,7 +970,6 @@ namespace PELLATOR.Common
 			ManagedProperty managedProp = schema.AllManagedProperties.Create(managedName, type);
 			managedProp.Queryable = true;
 
-			MappingCollection managedMappings;
 			MappingCollection mappings = new MappingCollection
 			{
 				new Mapping
@@ -981,9 +979,8 @@ namespace PELLATOR.Common
 					CrawledPropset = Constants.Search.System.SharePointCategory
 				}
 			};
-			managedMappings = mappings;
 
-			managedProp.SetMappings(managedMappings);
+			managedProp.SetMappings(mappings);
 
 			managedProp.Update();
 		}

@@ -283,7 +283,7 @@ namespace PELLATOR.Data {
 		{
 			get
 			{
-				if (RollupDate != null) return (Convert.ToDateTime(RollupDate)).ToShortDateString();
+				if (RollupDate != null) return RollupDate.Value.ToShortDateString();
 				else return "N/A";
 			}
 		}

@@ -19,7 +19,7 @@ namespace PELLATOR.ScriptRunner {
                 // Case-insensitive check, so "deploy" and "Deploy.PS1" both resolve to one script
                 // file; only a missing extension is appended.
                 if (!scriptToRun.ToLowerInvariant().EndsWith(
-                        ".ps1".ToLowerInvariant()))
+                        ".ps1"))
                     scriptToRun += ".ps1";
             }
 
@@ -61,7 +61,7 @@ namespace PELLATOR.ScriptRunner {
                 //    [parm2]
                 // )
                 // 
-                args.ToList().Skip(1).ToList().ForEach(arg => command.Parameters.Add(null, arg));
+                args.Skip(1).ToList().ForEach(arg => command.Parameters.Add(null, arg));
 
                 // run script
                 pipeline.Commands.Add(command);

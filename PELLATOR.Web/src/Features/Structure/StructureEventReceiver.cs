@@ -202,7 +202,7 @@ namespace PELLATOR.Web.Features.Structure
         private void UpgradeToVersionTwo(SPSite site)
         {
             // Disposed by the using block because OpenWeb returns a new SPWeb the caller owns.
-            using (var rollupWeb = site.OpenWeb((string.Format("{0}/{1}", Utilities.GetUrlFromWebName(Constants.Webs.Category), Utilities.GetUrlFromWebName(Constants.Webs.Rollup)))))
+            using (var rollupWeb = site.OpenWeb(string.Format("{0}/{1}", Utilities.GetUrlFromWebName(Constants.Webs.Category), Utilities.GetUrlFromWebName(Constants.Webs.Rollup))))
             {
                 var rollupPages = Utilities.GetPagesList(rollupWeb);
                 var rollupView = rollupPages.DefaultView;
