@@ -565,62 +565,62 @@ namespace PELLATOR.Common
 			var profileTypeProps = configManager.GetProfileTypeProperties(ProfileType.User);
 			var profileSubtypeProps = manager.DefaultProfileSubtypeProperties;
 
-			var corePropertyUserName = coreSectionManager.GetPropertyByName(internalName);
-			if (corePropertyUserName == null)
+			var coreProperty = coreSectionManager.GetPropertyByName(internalName);
+			if (coreProperty == null)
 			{
 				newProperty = true;
-				corePropertyUserName = coreSectionManager.Create(false);
-				corePropertyUserName.Name = internalName;
+				coreProperty = coreSectionManager.Create(false);
+				coreProperty.Name = internalName;
 
 				if (!(termSet is null))
 				{
 					// A term set bound property must be a single value string; 3600 is the length
 					// used for these properties.
-					corePropertyUserName.Length = 3600;
-					corePropertyUserName.Type = "string (Single Value)";
-					corePropertyUserName.TermSet = termSet;
+					coreProperty.Length = 3600;
+					coreProperty.Type = "string (Single Value)";
+					coreProperty.TermSet = termSet;
 				}
 				else
 				{
-					corePropertyUserName.Type = type;
+					coreProperty.Type = type;
 
-					if (length > 0) corePropertyUserName.Length = length;
+					if (length > 0) coreProperty.Length = length;
 				}
 
-				corePropertyUserName.IsMultivalued = false;
-				corePropertyUserName.Separator = MultiValueSeparator.Unknown;
+				coreProperty.IsMultivalued = false;
+				coreProperty.Separator = MultiValueSeparator.Unknown;
 			}
-			corePropertyUserName.IsAlias = false;
-			corePropertyUserName.IsSearchable = true;
-			corePropertyUserName.DisplayName = displayName;
-			corePropertyUserName.Description = String.Format("The is the {0} user profile property.", displayName);
+			coreProperty.IsAlias = false;
+			coreProperty.IsSearchable = true;
+			coreProperty.DisplayName = displayName;
+			coreProperty.Description = String.Format("The is the {0} user profile property.", displayName);
 
-			if (newProperty) coreSectionManager.Add(corePropertyUserName);
-			else corePropertyUserName.Commit();
+			if (newProperty) coreSectionManager.Add(coreProperty);
+			else coreProperty.Commit();
 
 			// New properties are created at each level (core, profile type, subtype) and added;
 			// existing ones are fetched and committed, so the settings below apply in both cases.
-			var pTypeUserName = newProperty ? profileTypeProps.Create(corePropertyUserName) : profileTypeProps.GetPropertyByName(internalName);
-			pTypeUserName.IsVisibleOnEditor = true;
-			pTypeUserName.IsVisibleOnViewer = true;
-			pTypeUserName.IsReplicable = true;
+			var profileTypeProperty = newProperty ? profileTypeProps.Create(coreProperty) : profileTypeProps.GetPropertyByName(internalName);
+			profileTypeProperty.IsVisibleOnEditor = true;
+			profileTypeProperty.IsVisibleOnViewer = true;
+			profileTypeProperty.IsReplicable = true;
 
-			if (newProperty) profileTypeProps.Add(pTypeUserName);
-			else pTypeUserName.Commit();
+			if (newProperty) profileTypeProps.Add(profileTypeProperty);
+			else profileTypeProperty.Commit();
 
-			var sTypeUserName = newProperty ? profileSubtypeProps.Create(pTypeUserName) : profileSubtypeProps.GetPropertyByName(internalName);
-			sTypeUserName.PrivacyPolicy = PrivacyPolicy.OptOut;
-			sTypeUserName.DefaultPrivacy = Privacy.Public;
-			sTypeUserName.IsUserEditable = true;
+			var subtypeProperty = newProperty ? profileSubtypeProps.Create(profileTypeProperty) : profileSubtypeProps.GetPropertyByName(internalName);
+			subtypeProperty.PrivacyPolicy = PrivacyPolicy.OptOut;
+			subtypeProperty.DefaultPrivacy = Privacy.Public;
+			subtypeProperty.IsUserEditable = true;
 
-			if (newProperty) profileSubtypeProps.Add(sTypeUserName);
-			else sTypeUserName.Commit();
+			if (newProperty) profileSubtypeProps.Add(subtypeProperty);
+			else subtypeProperty.Commit();
 
 			// Setting the order on its own is not saved until CommitDisplayOrder runs.
 			profileSubtypeProps.SetDisplayOrderByPropertyName(internalName, propertyInternalId);
 			profileSubtypeProps.CommitDisplayOrder();
 
-			return corePropertyUserName;
+			return coreProperty;
 		}
 
 		#endregion

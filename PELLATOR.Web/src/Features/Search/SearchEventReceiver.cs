@@ -58,7 +58,7 @@ namespace PELLATOR.Web.Features.Search
             // Crawl account in the server's domain; the same account is made owner of the search
             // centre.
             var account = string.Format(@"{0}\{1}", Environment.UserDomainName, Common.Constants.Search.Admin.Username);
-            using var searchSiteSite = Common.Utilities.EnsureSearchCenter(
+            using var searchCenter = Common.Utilities.EnsureSearchCenter(
                 webApp,
                 Common.Constants.Search.SearchCenter.Url,
                 Common.Constants.Search.SearchCenter.Title,
@@ -84,7 +84,7 @@ namespace PELLATOR.Web.Features.Search
 
             // The search centre's pages library holds results.aspx, so the URLs below point into
             // it.
-            var searchUrl = searchSiteSite.ServerRelativeUrl + "/pages";
+            var searchUrl = searchCenter.ServerRelativeUrl + "/pages";
 
             searchApp.SearchCenterUrl = searchUrl;
             // These web properties point the site's search settings at the search centre.

@@ -34,9 +34,9 @@ namespace PELLATOR.Web.Features.Structure
             // an InvalidCastException.
             SPSite site = (SPSite)properties.Feature.Parent;
             SPWeb web = site.RootWeb;
-            TaxonomySession termStore = new TaxonomySession(site);
-            Group group = Utilities.EnsureGroup(termStore, Constants.Taxonomy.GroupId, Constants.Taxonomy.GroupName);
-            TermSet termSet = Utilities.EnsureTermSet(termStore, group, Constants.Taxonomy.TermSetId, Constants.Taxonomy.TermSetName,
+            TaxonomySession session = new TaxonomySession(site);
+            Group group = Utilities.EnsureGroup(session, Constants.Taxonomy.GroupId, Constants.Taxonomy.GroupName);
+            TermSet termSet = Utilities.EnsureTermSet(session, group, Constants.Taxonomy.TermSetId, Constants.Taxonomy.TermSetName,
                 new Dictionary<Guid, string>
                     {
                         { Constants.Taxonomy.ParentTerm.Id, Constants.Taxonomy.ParentTerm.Name },
@@ -46,7 +46,7 @@ namespace PELLATOR.Web.Features.Structure
             // Sub-terms can only be added once the term set holds the parent term's ID, so this
             // lookup must follow EnsureTermSet.
             Term parentTerm = termSet.GetTerm(Constants.Taxonomy.ParentTerm.Id);
-            Utilities.CreateSubTerms(termStore, parentTerm, Constants.Taxonomy.ParentTerm.ChildTerms);
+            Utilities.CreateSubTerms(session, parentTerm, Constants.Taxonomy.ParentTerm.ChildTerms);
 
             // Delete all subwebs
             Utilities.DeleteAllSubWebs(web);

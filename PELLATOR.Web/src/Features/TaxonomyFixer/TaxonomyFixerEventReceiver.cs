@@ -29,9 +29,9 @@ namespace PELLATOR.Web.Features.TaxonomyFixer
 
             // Opens a separate web object for the content type work; it is disposed with the using
             // block.
-            using (var rootSite = site.OpenWeb(web.ID))
+            using (var rootWeb = site.OpenWeb(web.ID))
             {
-                var contentType = Common.Utilities.TryGetStandardContentType(rootSite, Common.Utilities.GetContentTypeId(ContentTypeId.Page, Common.Constants.ContentTypes.RollupArticle.Id));
+                var contentType = Common.Utilities.TryGetStandardContentType(rootWeb, Common.Utilities.GetContentTypeId(ContentTypeId.Page, Common.Constants.ContentTypes.RollupArticle.Id));
 
                 // The column and its note field must be taken off the content type before the site
                 // column is rebound.
@@ -39,7 +39,7 @@ namespace PELLATOR.Web.Features.TaxonomyFixer
                 // Rebinds the site column to the configured term set and group.
                 Common.Utilities.FixTaxonomySiteColumn(session, web, Common.Constants.SiteColumns.TaxField.Id, Common.Constants.SiteColumns.TaxField.NoteId, Constants.Taxonomy.TermSetId, Constants.Taxonomy.GroupId);
                 // Reads the field again after the fix so the content type gets the updated column.
-                Common.Utilities.AddColumns(contentType, Common.Utilities.TryGetField(rootSite, Common.Constants.SiteColumns.TaxField.Id));
+                Common.Utilities.AddColumns(contentType, Common.Utilities.TryGetField(rootWeb, Common.Constants.SiteColumns.TaxField.Id));
             }
         }
 
