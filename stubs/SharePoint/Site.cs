@@ -230,7 +230,6 @@ namespace Microsoft.SharePoint
 
     public class SPFeatureDefinition
     {
-        public Version Version { get; set; } = new Version(1, 0, 0, 0);
         public SPObjectStatus Status { get; set; } = SPObjectStatus.Online;
     }
 

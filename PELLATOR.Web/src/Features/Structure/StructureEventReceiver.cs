@@ -172,7 +172,6 @@ namespace PELLATOR.Web.Features.Structure
             bool reApply = true;
 
             SPSite site = (SPSite)properties.Feature.Parent;
-            Version currentVersion = properties.Feature.Definition.Version;
 
             if (parameters.ContainsKey("Enabled"))
             {
